@@ -1,0 +1,15 @@
+namespace ixvetix
+{
+	/// <summary>
+	/// A blocked person. Identity and ToString come from Person.
+	/// </summary>
+	public class BlockedUsers : Person, IPerson
+	{
+		public BlockedUsers(string nickName, string user, string hostName) : base(nickName, user, hostName)
+		{
+			this.nickName = nickName;
+			this.user = user;
+			this.hostName = hostName;
+		}
+	}
+}
