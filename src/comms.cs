@@ -106,7 +106,7 @@ namespace ixvetix
 
 		protected void addConnectingText(String message)
 		{
-			_main.BeginInvoke(new main.AddConnectingText(_main.OnAddConnectingText), new object[]{ message });
+			_main.BeginInvoke(new main.AddConnectingText(_main.OnAddConnectingText), new object[]{ new object[]{ message } });
 		}
 
 		/* We need this nested class in order to keep track of the timeout
@@ -374,7 +374,7 @@ namespace ixvetix
 			public int QueueItems()
 			{
 				_comms._Main.BeginInvoke(new main.AddDebugText(_comms._Main.OnAddDebugText),
-					new object[]{sb.ToString()});
+					new object[]{ new object[]{sb.ToString()} });
 				// Splitting on CRLF leaves a trailing part after the last CRLF. It is empty when
 				// the chunk ended on a line break, and otherwise it is a partial line. For
 				// example, "A\r\nB" gives ["A","B"]: "A" is queued and "B" stays in sb.

@@ -43,10 +43,11 @@ namespace ixvetix
 			this.PbFriendOffline.Visible = false;
 			this.PbFriendOnline.Visible = true;
 			// The popup is posted through BeginInvoke on main, so this can run while a
-			// notification is in progress.
-			this._main.BeginInvoke(
-				new main.ShowPopup(_main.OnShowPopup),
-				new object[]{"", this.LblInfo.Text + " is now online!!"});
+			// notification is in progress. It shows only when that option is on.
+			if(main.ios.userDetails.popFriendOnline)
+				this._main.BeginInvoke(
+					new main.ShowPopup(_main.OnShowPopup),
+					new object[]{ new object[]{"", this.LblInfo.Text + " is now online!!"} });
 		}
 
 		public void OnOffline()

@@ -32,9 +32,9 @@ namespace ixvetix
 		/// Send register command to server
 		/// </summary>
 		public void Register() {
-			// The USER line ends with the full name as it stands, with no colon before it, so a
-			// name with spaces arrives as several parameters.
-			_comms.AddMessageToSendQueue("USER " + main.ios.userDetails.Username + " " + Dns.Resolve("localhost") +	" i.am.a.client " + main.ios.userDetails.FullName + "\r\n");
+			// The full name is the last parameter, behind a colon, so a name with spaces arrives
+			// whole.
+			_comms.AddMessageToSendQueue("USER " + main.ios.userDetails.Username + " " + Dns.Resolve("localhost") +	" i.am.a.client :" + main.ios.userDetails.FullName + "\r\n");
 		}
 		
 		/// <summary>
@@ -50,8 +50,8 @@ namespace ixvetix
 		/// Send Alternative nick if other one already being used
 		/// </summary>
 		public void SendAlternativeNick() {
-			// Nothing in this class sets this flag to true, so the second-nick branch is taken
-			// unless another caller sets it.
+			// RecvAction sets this flag after the first 433, so a second one takes the
+			// "Alternative Nick In Use" branch.
 			if (!sentAlternativeNick) {
 				_comms.AddMessageToSendQueue("NICK " + main.ios.userDetails.NickName2 + "\r\n");
 			} else {
