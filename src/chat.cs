@@ -448,6 +448,10 @@ namespace ixvetix
 
 		private void OnLoad(object sender, System.EventArgs e)
 		{
+			// Set before the replay; while it is false the append methods would queue each
+			// replayed line again, and this loop would never end.
+			this.isLoaded = true;
+
 			for(int j=0;j<this.waitingMessagesArray.Count;j++)
 			{
 				WaitingMessages tmp = (WaitingMessages)this.waitingMessagesArray[j];
@@ -464,8 +468,6 @@ namespace ixvetix
 						break;
 				}
 			}
-
-			this.isLoaded = true;
 
 			// Gives the entry box focus, so the user can type as soon as the window opens.
 			this.ActiveControl = this.TxtEntry;

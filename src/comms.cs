@@ -290,8 +290,10 @@ namespace ixvetix
 			}
 			// Text is sent as ASCII, so any character outside 0 to 127 goes out as '?'.
 			byte[] byteBuffer = Encoding.ASCII.GetBytes(message);
+			// Waits until the text is handed over, so that CloseSocket's flush is sent before the
+			// socket closes.
 			clientSocket.BeginSend(byteBuffer, 0, byteBuffer.Length, 0,
-				new AsyncCallback(sendCallBack), this.clientSocket);
+				new AsyncCallback(sendCallBack), this.clientSocket).AsyncWaitHandle.WaitOne();
 		}
 
 		public void CloseSocket()

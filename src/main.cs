@@ -292,14 +292,15 @@ namespace ixvetix
 		{
 			this.DisconnectMenu(false);
 			// Always takes index 0 and stops only when the list is empty, so each pass must shrink
-			// the list. Each window is disposed before it is removed.
+			// the list. Each window is disposed before it is removed; a chat removes itself when
+			// disposed, so the window is removed by reference, never the next one by index.
 			while (ios.TalkWindows.Count > 0)
 			{
 				Control cont = (Control)ios.TalkWindows[0];
 				cont.Dispose();
 				try
 				{
-					ios.TalkWindows.RemoveAt(0);
+					ios.TalkWindows.Remove(cont);
 				}
 				catch
 				{
