@@ -43,6 +43,9 @@ namespace ixvetix.Tests
 			t.Start();
 			ready.WaitOne();
 			pump = form;
+			// Ends the message loop before Mono tears the process down, so nothing of Windows
+			// Forms is left for the finalizers.
+			AppDomain.CurrentDomain.ProcessExit += (s, e) => pump.Invoke(new MethodInvoker(Application.Exit));
 		}
 
 		static void closeBoxes()
@@ -288,6 +291,9 @@ namespace ixvetix.Tests
 					if (f != Main && f.GetType().Assembly == typeof(main).Assembly)
 						f.Dispose();
 				}
+				// The login timeout thread outlives a closed window only because this process does.
+				if (Main.Timeout != null)
+					Main.Timeout.Abort();
 				Main.Dispose();
 			});
 			Server.Dispose();
