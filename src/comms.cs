@@ -447,9 +447,7 @@ namespace ixvetix
 				clientSocket.Close();
 				if(alertOnDisconnect)
 					Error("Disconnected from the Server");
-				// This sets the tab directly from the socket callback thread, unlike other UI
-				// changes, which go through BeginInvoke.
-				_main.TabPanes.SelectedTab = _main.TabWelcome;
+				_main.BeginInvoke(new main.NoArgDelegate(_main.OnGoToWelcome));
 				return;
 			}
 			// A read of zero bytes means the server closed the connection. No further receive is

@@ -284,6 +284,19 @@ namespace ixvetix.Tests
 
 		public void Dispose()
 		{
+			// The program closes its own socket first, so that no receive callback finds the
+			// server gone after the window has been disposed.
+			Ui.Do(() =>
+			{
+				try
+				{
+					Main.Mcomms.CloseSocket();
+				}
+				catch
+				{
+				}
+			});
+			Thread.Sleep(200);
 			Ui.Do(() =>
 			{
 				foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())

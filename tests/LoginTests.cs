@@ -85,6 +85,7 @@ namespace ixvetix.Tests
 				app.Server.Expect("NICK");
 				Ui.Box("The connection timeout time has been reached\nTry increasing your timeout time in preferences.");
 				Ui.Until(() => app.Main.TabPanes.SelectedTab == app.Main.TabWelcome, "the welcome screen");
+				Ui.Until(() => !app.Main.Timeout.IsAlive, "the timeout thread to end");
 			}
 		}
 
