@@ -462,10 +462,14 @@ namespace ixvetix
 				state.sb.Append(Encoding.ASCII.GetString(state.buffer, 0, bytesRead));
 				// process the received data
 				state.QueueItems();
-				// get more data on the socket
+				// get more data on the socket, unless CloseSocket closed it while this data was
+				// handled
 				state.buffer = new byte[state.buffer.Length];
-				client.BeginReceive(state.buffer, 0, StateObject.BufferSize, 0,
-					new AsyncCallback(recvCallBack), state);
+				try
+				{
+					client.BeginReceive(state.buffer, 0, StateObject.BufferSize, 0,
+						new AsyncCallback(recvCallBack), state);
+				}catch(ObjectDisposedException){}
 			}
 		}
 	}
