@@ -240,16 +240,17 @@ namespace ixvetix
 		/* Renames a nick in every channel's list, keeping its @ or + mark */
 		protected void rename(string nick, string newNick)
 		{
-			string[] marks = new string[]{ "", "@", "+" };
+			string[] forms = nickForms(nick);
+			string[] newForms = nickForms(newNick);
 			for(int i = 0; i < main.ios.TalkWindows.Count; i++)
 			{
 				channel c = main.ios.TalkWindows[i] as channel;
-				for(int m = 0; c != null && m < marks.Length; m++)
+				for(int m = 0; c != null && m < forms.Length; m++)
 				{
-					if(listed(c.GetUsers(), marks[m] + nick))
+					if(listed(c.GetUsers(), forms[m]))
 					{
-						c.DeleteUsers(new string[]{ marks[m] + nick });
-						c.AddUsers(new string[]{ marks[m] + newNick });
+						c.DeleteUsers(new string[]{ forms[m] });
+						c.AddUsers(new string[]{ newForms[m] });
 					}
 				}
 			}
