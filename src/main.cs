@@ -1094,9 +1094,11 @@ namespace ixvetix
 			this.TabPanes.SelectedTab = this.TabWelcome;
 			try
 			{
-				// Timeout may be null or already finished. The exception is swallowed so the
-				// cancel still returns to the welcome tab.
+				// Timeout may be null or already finished, and Mcomms is still null before a first
+				// login through the proxy has reached it. The exception is swallowed so the cancel
+				// still returns to the welcome tab.
 				this.Timeout.Abort();
+				this.Mcomms.CloseSocket();
 			}
 			catch
 			{

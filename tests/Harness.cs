@@ -134,6 +134,8 @@ namespace ixvetix.Tests
 		TcpClient client;
 		readonly List<string> received = new List<string>();
 		int read;
+		/// <summary>Set once the client has closed its end of the connection.</summary>
+		public volatile bool Closed;
 
 		public FakeServer()
 		{
@@ -171,6 +173,7 @@ namespace ixvetix.Tests
 				catch (IOException)
 				{
 				}
+				Closed = true;
 			}) { IsBackground = true }.Start();
 		}
 

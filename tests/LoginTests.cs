@@ -92,13 +92,16 @@ namespace ixvetix.Tests
 		[Fact]
 		public void CancelSigninGoesBackToWelcomeAndStopsTheTimeout()
 		{
-			using (App app = new App(ios => ios.userDetails.TimeOut = 1))
+			using (App app = new App(ios => ios.userDetails.TimeOut = 3))
 			{
 				Ui.Do(() => Ui.Raise(app.Control<LinkLabel>("LnkConnect"), "OnClick"));
 				app.Server.Expect("NICK");
 				Ui.Do(() => Ui.Raise(app.Control<LinkLabel>("LnkCancelSignin"), "OnClick"));
 				Assert.Same(app.Main.TabWelcome, Ui.Do(() => app.Main.TabPanes.SelectedTab));
-				System.Threading.Thread.Sleep(1500);
+				Ui.Until(() => app.Server.Closed, "the connection to close");
+				app.Server.Send(":irc.test 376 Jane :End of MOTD command");
+				System.Threading.Thread.Sleep(3500);
+				Assert.Same(app.Main.TabWelcome, Ui.Do(() => app.Main.TabPanes.SelectedTab));
 				Assert.Empty(Ui.Boxes);
 			}
 		}
