@@ -5,7 +5,7 @@ namespace ixvetix
     public class ParseUserAddress
     {
         /// <summary>
-        /// Valid only with exactly one '!' and exactly one '@'. A null address throws.
+        /// Valid only with exactly one '!' and exactly one '@' after it. A null address throws.
         /// </summary>
         public static bool IsValid(string address)
         {
@@ -26,6 +26,11 @@ namespace ixvetix
 
             split = address.Split(new char[] { '@' });
             if (split.Length != 2)
+            {
+                return false;
+            }
+
+            if (address.IndexOf("!") > address.IndexOf("@"))
             {
                 return false;
             }

@@ -51,6 +51,10 @@ namespace ixvetix.Tests
 				Ui.Do(() => app.Control<MenuItem>("MnuPreferences").PerformClick());
 				Ui.Do(() => { Ui.Get<TextBox>(o, "TxtBlockAddress").Text = "nobody"; Ui.Raise(Ui.Get<Button>(o, "BtnBlockAddress"), "OnClick"); });
 				Ui.Box("Address must be in nick!user@host");
+				lock (Ui.Boxes)
+					Ui.Boxes.Clear();
+				Ui.Do(() => { Ui.Get<TextBox>(o, "TxtBlockAddress").Text = "eve@eve.host!~eve"; Ui.Raise(Ui.Get<Button>(o, "BtnBlockAddress"), "OnClick"); });
+				Ui.Box("Address must be in nick!user@host");
 				Ui.Do(() => { Ui.Get<TextBox>(o, "TxtBlockAddress").Text = "eve!~eve@eve.host"; Ui.Raise(Ui.Get<Button>(o, "BtnBlockAddress"), "OnClick"); });
 				Assert.Equal("eve!~eve@eve.host", Ui.Do(() => main.ios.BlockedUsersArray.Single().ToString()));
 
