@@ -127,7 +127,9 @@ namespace ixvetix
 				if(_main.TabPanes.SelectedTab == _main.TabConnected ||
 					_main.TabPanes.SelectedTab == _main.TabWelcome)
 					return;
-				_main.Mcomms.CloseSocket();
+				// Mcomms is still null while a first login through the proxy is reaching it.
+				if(_main.Mcomms != null)
+					_main.Mcomms.CloseSocket();
 				MessageBox.Show("The connection timeout time has been reached\nTry increasing your timeout time in preferences.",
 					"Connection Timed Out", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				// The tab switch is marshalled to the UI thread with BeginInvoke, because this
@@ -172,6 +174,10 @@ namespace ixvetix
 		/* This function is called when the DNS resolve is successfull. */
 		protected void resolvCallBack(IAsyncResult ar)
 		{
+			// CloseSocket was called before DNS resolved (a timeout or Cancel), so no connection
+			// is made.
+			if(!alertOnDisconnect)
+				return;
 			try
 			{
 				/* Get the IPEndPoint with the resolved Address && port */
@@ -305,10 +311,11 @@ namespace ixvetix
 				this.alertOnDisconnect = false;
 				this.sendTimer.Stop();
 				// Pending text is flushed before the close. Failures in the flush are ignored, so
-				// Close always runs.
+				// Close always runs once the socket exists; before DNS has resolved it does not.
 				dosend();
 			}catch{}
-			this.clientSocket.Close();	
+			if(this.clientSocket != null)
+				this.clientSocket.Close();	
 		}
 
 		/* This function is called when a message on the given socket has been written */

@@ -86,6 +86,14 @@ namespace ixvetix.Tests
 				Ui.Box("The connection timeout time has been reached\nTry increasing your timeout time in preferences.");
 				Ui.Until(() => app.Main.TabPanes.SelectedTab == app.Main.TabWelcome, "the welcome screen");
 				Ui.Until(() => !app.Main.Timeout.IsAlive, "the timeout thread to end");
+				// The timeout can end before DNS has made the socket: the timeout thread closes a
+				// comms without one, and no connection is made once DNS answers.
+				comms early = new comms(app.Main);
+				early.CloseSocket();
+				string error;
+				Assert.True(early.ConnectSocket(out error));
+				System.Threading.Thread.Sleep(500);
+				Assert.Null(early.ClientSocket);
 			}
 		}
 

@@ -42,5 +42,16 @@ namespace ixvetix.Tests
 				Ui.Until(() => app.Main.TabPanes.SelectedTab == app.Main.TabWelcome, "the welcome screen");
 			}
 		}
+
+		[Fact]
+		public void ATimeoutBeforeTheProxyIsReachedWarnsAndGoesBackToWelcome()
+		{
+			using (App app = throughProxy("secret", 0))
+			{
+				Ui.Do(() => Ui.Raise(app.Control<LinkLabel>("LnkConnect"), "OnClick"));
+				Ui.Box("The connection timeout time has been reached\nTry increasing your timeout time in preferences.");
+				Ui.Until(() => app.Main.TabPanes.SelectedTab == app.Main.TabWelcome, "the welcome screen");
+			}
+		}
 	}
 }
