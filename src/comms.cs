@@ -457,11 +457,13 @@ namespace ixvetix
 				_main.BeginInvoke(new main.NoArgDelegate(_main.OnGoToWelcome));
 				return;
 			}
-			// A read of zero bytes means the server closed the connection. No further receive is
-			// posted, so reading stops here.
+			// A read of zero bytes means the server closed the connection. The socket is closed
+			// and the window goes back to welcome; no further receive is posted.
 			if(bytesRead <= 0)
 			{
+				CloseSocket();
 				Error("Disconnected");
+				_main.BeginInvoke(new main.NoArgDelegate(_main.OnGoToWelcome));
 				return;
 			}else
 			{

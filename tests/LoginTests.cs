@@ -115,6 +115,20 @@ namespace ixvetix.Tests
 		}
 
 		[Fact]
+		public void ALostConnectionSaysSoAndGoesBackToWelcome()
+		{
+			using (App app = new App())
+			{
+				channel ch = app.Join("#chat");
+				app.Server.Dispose();
+				Ui.Box("Disconnected");
+				Ui.Until(() => app.Main.TabPanes.SelectedTab == app.Main.TabWelcome, "the welcome screen");
+				Assert.False(Ui.Do(() => app.Main.Mcomms.ClientSocket.Connected));
+				Assert.False(Ui.Do(() => ch.Visible));
+			}
+		}
+
+		[Fact]
 		public void TakenNicknameSendsTheAlternativeThenGivesUp()
 		{
 			using (App app = new App())

@@ -38,7 +38,8 @@ namespace ixvetix.Tests
 			using (App app = throughProxy("wrong", 1))
 			{
 				Ui.Do(() => Ui.Raise(app.Control<LinkLabel>("LnkConnect"), "OnClick"));
-				Ui.Box("The connection timeout time has been reached\nTry increasing your timeout time in preferences.");
+				// The proxy closes the connection, which the program says at once.
+				Ui.Box("Disconnected");
 				Ui.Until(() => app.Main.TabPanes.SelectedTab == app.Main.TabWelcome, "the welcome screen");
 			}
 		}
