@@ -125,8 +125,15 @@ namespace ixvetix
 		 * message */
 		public void messageDetails(String message)
 		{
-			// Fields are not reset here. If the object is reused, CommandAdditionalArguments keeps
-			// growing and fields from the old parse remain.
+			// Every field is reset, so nothing of an earlier message remains when the object is
+			// reused.
+			messageCode = 9999;
+			messageString = "";
+			server = null;
+			user = null;
+			otherMainCommand = "";
+			deliveryNicks = null;
+			commandAdditionalArguments = "";
 			isPopulated = true;
 			originalMessage = message;
 			spaceParts = message.Split(' ');

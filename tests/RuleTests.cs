@@ -35,6 +35,13 @@ namespace ixvetix.Tests
 			ping.messageDetails("PING :irc.test");
 			Assert.Equal("PING", ping.OtherCommand);
 			Assert.Null(ping.DeliveryNicks);
+
+			// Reused for another line, it keeps nothing of the one before.
+			user.messageDetails("PING :irc.test");
+			Assert.Null(user.User);
+			Assert.Equal("", user.MessageString);
+			Assert.Null(user.DeliveryNicks);
+			Assert.Equal("", user.CommandAdditionalArguments);
 		}
 	}
 }
