@@ -92,16 +92,24 @@ namespace ixvetix
 		#endregion
 
         /// <summary>
-        /// Runs for the life of the process. With messages the icon stays visible 800 ms and hidden
-        /// 600 ms; without them it re-checks every second.
+        /// Runs until the strip is disposed. With messages the icon stays visible 800 ms and hidden
+        /// 600 ms; without them it re-checks every second. The icon is changed on the UI thread;
+        /// Invoke throws once the strip is disposed between the check and the call.
         /// </summary>
         protected void Flash()
         {
-            while(true)
+            while(!this.IsDisposed)
             {
                 if(HaveMessages)
                 {
-                   PbMessages.Visible = !PbMessages.Visible;
+                   try
+                   {
+                       this.Invoke(new main.NoArgDelegate(blink));
+                   }
+                   catch(InvalidOperationException)
+                   {
+                       return;
+                   }
                    Thread.Sleep((PbMessages.Visible) ? 800 : 600);                    
                 }
                 else
@@ -109,11 +117,16 @@ namespace ixvetix
             }
         }
 
+        protected void blink()
+        {
+            PbMessages.Visible = !PbMessages.Visible;
+        }
+
         private void OnMessagesLoad(object sender, System.EventArgs e)
         {
             Thread t1 = new Thread(new ThreadStart(Flash));
-            // A background thread, so this endless loop does not keep the process alive after the
-            // main window closes.
+            // A background thread, so this loop does not keep the process alive after the main
+            // window closes.
             t1.IsBackground = true;
             t1.Start();
         }

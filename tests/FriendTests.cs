@@ -113,6 +113,21 @@ namespace ixvetix.Tests
 				chat c = Ui.Do(() => main.ios.TalkWindows.OfType<chat>().Single());
 				Ui.Until(() => App.Text(c) == "eve Says:\n one\neve Says:\n two\n", "the replay");
 				Ui.Until(() => Ui.Get<Label>(counter, "LblMessages").Text == "You have 0 messages", "the counter");
+
+				// The icon blinks on the UI thread, and stops once a folded header has rebuilt the panel.
+				app.Server.Send(":mallory!~m@m.host PRIVMSG Jane :three");
+				Ui.Until(() => Ui.Get<Label>(counter, "LblMessages").Text == "You have 1 message", "the counter");
+				PictureBox icon = Ui.Get<PictureBox>(counter, "PbMessages");
+				int blinks = 0;
+				bool offThread = false;
+				Ui.Do(() => icon.VisibleChanged += (s, e) => { offThread |= icon.InvokeRequired; blinks++; });
+				Ui.Until(() => blinks >= 2, "the icon to blink");
+				Assert.False(offThread);
+				Ui.Do(() => Ui.Raise(app.Main.PnlMainItems.Controls.OfType<tab>().First().LblTitle, "OnClick"));
+				Ui.Until(() => counter.IsDisposed, "the panel to be rebuilt");
+				int before = Ui.Do(() => blinks);
+				System.Threading.Thread.Sleep(2000);
+				Assert.Equal(before, Ui.Do(() => blinks));
 			}
 		}
 
