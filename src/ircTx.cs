@@ -84,9 +84,8 @@ namespace ixvetix
 			string sendStr="";
 			//loop through each destination
 			for (int l=0; l<destinations.Length; l++) {
-				// A comma follows every target, the last one included: {"a","b"} becomes "PRIVMSG
-				// a,b, :text".
-				sendStr=sendStr + destinations[l] + ",";
+				// Commas separate the targets: {"a","b"} becomes "PRIVMSG a,b :text".
+				sendStr=sendStr + (l > 0 ? "," : "") + destinations[l];
 			}
 			_comms.AddMessageToSendQueue("PRIVMSG " + sendStr + " :" + message + "\r\n");
 		}

@@ -54,9 +54,9 @@ namespace ixvetix.Tests
 				channel c = app.Join("#chat");
 				TextBox entry = Ui.Get<TextBox>(c, "TxtEntry");
 				Ui.Do(() => { entry.Text = "first"; ((Button)Ui.Get(c, "BtnSend")).PerformClick(); });
-				Assert.Equal("PRIVMSG #chat, :first", app.Server.Expect("PRIVMSG"));
+				Assert.Equal("PRIVMSG #chat :first", app.Server.Expect("PRIVMSG"));
 				Ui.Do(() => { entry.Text = "second\r\n"; Ui.Enter(entry); });
-				Assert.Equal("PRIVMSG #chat, :second", app.Server.Expect("PRIVMSG"));
+				Assert.Equal("PRIVMSG #chat :second", app.Server.Expect("PRIVMSG"));
 				Assert.Equal("Jane Says:\n  first\nJane Says:\n  second\n", App.Text(c));
 				Assert.Equal("", Ui.Do(() => entry.Text));
 			}

@@ -86,7 +86,7 @@ namespace ixvetix.Tests
 				Ui.Until(() => App.Text(c).Contains("*alice smiles"), "the action");
 				TextBox entry = Ui.Get<TextBox>(c, "TxtEntry");
 				Ui.Do(() => { entry.Text = "hello alice"; ((Button)Ui.Get(c, "BtnSend")).PerformClick(); });
-				Assert.Equal("PRIVMSG alice, :hello alice", app.Server.Expect("PRIVMSG"));
+				Assert.Equal("PRIVMSG alice :hello alice", app.Server.Expect("PRIVMSG"));
 				app.Server.Send(":irc.test 401 Jane alice :No such nick or channel name");
 				Ui.Until(() => App.Text(c).EndsWith("Nickname does not exist\n"), "no such nick");
 				Assert.Equal("alice Says:\n hi Jane\nalice Notice:\n a notice\n *alice smiles\nJane Says:\n  hello alice\nNickname does not exist\n", App.Text(c));
