@@ -997,7 +997,8 @@ namespace ixvetix
 				HttpWebResponse response = (HttpWebResponse)request.GetResponse();
 
 				Image newimage = Image.FromStream(response.GetResponseStream());
-				this.PnlConnectedAdvert.BackgroundImage = this.PnlAdvert2.BackgroundImage = this.PnlAdvert.BackgroundImage = newimage;
+				// The panels are set on the UI thread, since this runs on a background thread.
+				this.Invoke(new NoArgDelegate(delegate { this.PnlConnectedAdvert.BackgroundImage = this.PnlAdvert2.BackgroundImage = this.PnlAdvert.BackgroundImage = newimage; }));
 			}
 			catch
 			{
@@ -1065,6 +1066,7 @@ namespace ixvetix
 					// shows the error text.
 					this.BeginInvoke(new NoArgDelegate(OnGoToWelcome));
 					MessageBox.Show(errmsg);
+					return;
 				}
 				new comms.CommsTimeoutThread(this,ios.userDetails.TimeOut);
 			}
