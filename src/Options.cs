@@ -959,9 +959,9 @@ using System.Timers;
             // must run after SetUserDetails, or the old nickname would be compared with itself and
             // no change would be announced.
             if (!main.ios.connectedDetails.NickName.Equals(main.ios.userDetails.NickName)) {
-                // While there is no connection object, nothing is sent; the new nickname is only
-                // stored for the next connect.
-                if (_main.Mcomms != null) {
+                // While there is no connection (no comms, or one whose connect failed and so has no
+                // IrcTx), nothing is sent; the new nickname is only stored for the next connect.
+                if (_main.Mcomms != null && _main.Mcomms.IrcTx != null) {
                     _main.Mcomms.IrcTx.SendNick();
                 }
             }

@@ -40,6 +40,17 @@ namespace ixvetix.Tests
 				Assert.Equal(2323, ios.userDetails.TelnetPort);
 				Assert.False(Ui.Do(() => o.Visible));
 			}
+			// After a login the server refused, a changed nickname is only saved.
+			using (App app = new App())
+			{
+				app.Server.Dispose();
+				Ui.Do(() => Ui.Raise(app.Control<LinkLabel>("LnkConnect"), "OnClick"));
+				Ui.Box("Connection refused");
+				Options o = app.Main.options;
+				Ui.Do(() => app.Control<MenuItem>("MnuPreferences").PerformClick());
+				Ui.Do(() => { Ui.Get<TextBox>(o, "TxtNickName").Text = "Janet"; Ui.Get<Button>(o, "BtnOK").PerformClick(); });
+				Assert.Equal("Janet", saved().userDetails.NickName);
+			}
 		}
 
 		[Fact]
