@@ -721,8 +721,7 @@ namespace ixvetix
 
         private void OnKeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            // Key value 13 is Enter.
-            if(e.KeyValue == 13)
+            if(e.KeyCode == Keys.Enter)
             {
                 sendMessage();
             }

@@ -440,7 +440,7 @@ namespace ixvetix
 		{
 			// KeyUp fires after the multiline box has already inserted the Enter line break, so
 			// sendMessage strips "\r" and "\n" before sending and echoing.
-			if(e.KeyValue == 13)
+			if(e.KeyCode == Keys.Enter)
 			{
 				this.sendMessage();
 			}

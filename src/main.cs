@@ -1202,8 +1202,7 @@ namespace ixvetix
 
 		private void OnNewKeyPressed(object sender, KeyEventArgs e)
 		{
-			// Key value 13 is Enter.
-			if (e.KeyValue == 13)
+			if (e.KeyCode == Keys.Enter)
 			{
 				// The new nick goes into userDetails before SendNick is called. The label is left
 				// unchanged here.
