@@ -984,8 +984,7 @@ using System.Timers;
                 return;
             }
 			
-            IPerson p = null;
-            p = ParseUserAddress.CreateEntry(TxtBlockAddress.Text);
+            IPerson p = ParseUserAddress.CreateEntry(TxtBlockAddress.Text);
             LstBlockedUsers.Items.Add(p);
 			
             ArrayList tmp = new ArrayList(main.ios.BlockedUsersArray);

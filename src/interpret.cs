@@ -159,12 +159,8 @@ namespace ixvetix
 				/* find user */
 				String nameUserCameFrom = spaceParts[0].Substring(1,
 					spaceParts[0].Length-1);
-				Object baseUser = null;
 				if(ParseUserAddress.IsValid(nameUserCameFrom))
-				{
-					baseUser = ParseUserAddress.CreateEntry(nameUserCameFrom);
-					user = (Users)baseUser;
-				}
+					user = (Users)ParseUserAddress.CreateEntry(nameUserCameFrom);
 				else
 					this.server = nameUserCameFrom;
 

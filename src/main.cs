@@ -349,8 +349,6 @@ namespace ixvetix
 			catch
 			{
 			}
-			this.nIcon.Visible = false;
-			this.nIcon.Dispose();
 			
 			// Talk windows are hidden and disposed here but left in the list.
 			for (int i=0; i < ios.TalkWindows.Count; i++)
@@ -1191,7 +1189,6 @@ namespace ixvetix
 		{
 			this.TxtNewNick.Visible = true;
 			this.TxtNewNick.Text = ios.connectedDetails.NickName;
-			this.TxtNewNick.Select(0, this.TxtNewNick.Text.Length);
 			this.TxtNewNick.Select(0, this.TxtNewNick.Text.Length);
 		}
 
