@@ -7,9 +7,6 @@ namespace ixvetix
     {
         public Friends(string nickName, string user, string hostName) : base(nickName, user, hostName)
         {
-            this.nickName = nickName;
-            this.user = user;
-            this.hostName = hostName;
         }
     }
 }
