@@ -16,14 +16,14 @@ namespace ixvetix
         /// Matches on the full nick!user@host string, so the same nickname from another host gets
         /// its own entry. If nothing matches, a new entry is appended, so this never returns null.
         /// </summary>
-        protected UnSocs GetEntry(IPerson user)
+        protected UnsolicitedSender GetEntry(IPerson user)
         {
             for (int i = 0; i < LstNicks.Items.Count; i++)
             {
-                if(((UnSocs)LstNicks.Items[i]).User.ToString().Equals(user.ToString()))
-                    return (UnSocs)LstNicks.Items[i];
+                if(((UnsolicitedSender)LstNicks.Items[i]).User.ToString().Equals(user.ToString()))
+                    return (UnsolicitedSender)LstNicks.Items[i];
             }
-            UnSocs us = new UnSocs(user);
+            UnsolicitedSender us = new UnsolicitedSender(user);
             LstNicks.Items.Add(us);
             return us;
         }
@@ -38,7 +38,7 @@ namespace ixvetix
 
         public void AddMessage(IPerson user, string message)
         {
-            UnSocs us = GetEntry(user);
+            UnsolicitedSender us = GetEntry(user);
             us.AddMessage(message);
         }
 
@@ -46,7 +46,7 @@ namespace ixvetix
         /// One sender and the messages queued from them, oldest first. The list box shows ToString,
         /// which is the nickname only.
         /// </summary>
-        public class UnSocs
+        public class UnsolicitedSender
         {
             protected IPerson user;
             public IPerson User
@@ -64,12 +64,12 @@ namespace ixvetix
 
             protected ArrayList messageArray = new ArrayList();
 
-            public UnSocs(IPerson user,string message)
+            public UnsolicitedSender(IPerson user,string message)
             {
                 this.user = user;
                 messageArray.Add(new messages(message));
             }
-            public UnSocs(IPerson user)
+            public UnsolicitedSender(IPerson user)
             {
                 this.user = user;
             }
@@ -168,7 +168,7 @@ namespace ixvetix
                 return;
             }
 
-            UnSocs un = (UnSocs)LstNicks.Items[LstNicks.SelectedIndex];
+            UnsolicitedSender un = (UnsolicitedSender)LstNicks.Items[LstNicks.SelectedIndex];
             chat c = new chat(_main,_main.Mcomms,un.User);
             c.Visible = true;
             for(int i=0;i<un.MessageArray.Count;i++)
@@ -177,7 +177,7 @@ namespace ixvetix
                 // is the argument list; the inner array is the single argument, holding nickname
                 // and text.
                 c.BeginInvoke(new chat.AddPrivMessage(c.OnAddPrivMessage)
-                    ,new object[] { new object[] { un.User.Nickname,((UnSocs.messages)(un.MessageArray[i])).Message } });
+                    ,new object[] { new object[] { un.User.Nickname,((UnsolicitedSender.messages)(un.MessageArray[i])).Message } });
             }
             // The selection has not changed since it was read, so this removes the entry that was
             // just replayed.
