@@ -324,7 +324,7 @@ namespace ixvetix
 			try
 			{
 				Socket client = (Socket)ar.AsyncState;
-				int bytesSent = client.EndSend(ar);
+				client.EndSend(ar);
 			} catch (Exception)
 			{
 			}
