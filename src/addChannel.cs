@@ -152,7 +152,8 @@ namespace ixvetix
 			{
 				_main.MainControls.RebuildControls();
 			}
-			if(_main.Mcomms != null && _main.Mcomms.ClientSocket.Connected)
+			// A login whose server name could not be looked up leaves a comms with no socket.
+			if(_main.Mcomms != null && _main.Mcomms.ClientSocket != null && _main.Mcomms.ClientSocket.Connected)
 			{
 				_main.Mcomms.IrcTx.JoinChannels(new Channels[]{ ch });
 			}

@@ -127,6 +127,17 @@ namespace ixvetix.Tests
 				Assert.Equal("", added.ChannelKey);
 				Ui.Until(() => app.Main.PnlMainItems.Controls.OfType<entry>().Any(e => e.LblInfo.Text == "news"), "the channel's entry");
 			}
+			// After a login that never made a socket (the server name could not be looked up), the
+			// channel is only saved.
+			using (App app = new App())
+			{
+				Ui.Do(() => { main.ios.userDetails.CurrentServer = null; Ui.Raise(app.Control<LinkLabel>("LnkConnect"), "OnClick"); });
+				Ui.Until(() => { lock (Ui.Boxes) return Ui.Boxes.Count > 0; }, "the login error");
+				Ui.Do(() => { main.ios.userDetails.CurrentServer = "localhost"; app.Control<MenuItem>("MnuAddChannel").PerformClick(); });
+				addChannel dialog = Ui.Open<addChannel>().Single();
+				Ui.Do(() => { Ui.Get<TextBox>(dialog, "TxtChannel").Text = "news"; Ui.Get<Button>(dialog, "BtnAdd").PerformClick(); });
+				Assert.Equal("#news", saved().ChannelsArray[1].ChannelName);
+			}
 		}
 
 		[Fact]
